@@ -1,0 +1,77 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FreeStockCashHandler : MonoBehaviour
+{
+
+    public Text counterText;
+    public int counterValue = 3600;
+    public int focusCounter;
+    public int pauseCounter;
+    DateTime lastMinimize;
+    double minimizedSeconds;
+
+    void OnApplicationPause(bool isGamePause)
+    {
+        if (isGamePause == true)
+        {
+            pauseCounter++;
+            GoToMinimize();
+        }
+    }
+
+    void OnApplicationFocus(bool isGameFocus)
+    {
+        if (Application.isMobilePlatform)
+        {
+            if (isGameFocus == true)
+            {
+                focusCounter++;
+                GoToMaximize();
+            }
+        }
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        StartCoroutine("StartCounter");
+
+        Application.runInBackground = true;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        int CMinutes = counterValue % 60;
+        int Minutes = (counterValue / 60) % 60;
+
+        counterText.text = string.Format("{0:0}:{1:00}", Minutes, CMinutes);
+    }
+
+    IEnumerator StartCounter()
+    {
+        yield return new WaitForSeconds(1);
+        counterValue--;
+        StartCoroutine("StartCounter");
+    }
+
+    public void GoToMinimize()
+    {
+        lastMinimize = System.DateTime.Now;
+    }
+
+    public void GoToMaximize()
+    {
+        if (focusCounter >= 2)
+        {
+            minimizedSeconds = (System.DateTime.Now - lastMinimize).TotalSeconds;
+
+            print(minimizedSeconds);
+            counterValue -= (int)minimizedSeconds;
+        }
+    }
+}

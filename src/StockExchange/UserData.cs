@@ -1,0 +1,7 @@
+namespace StockExchange
+{
+	public class UserData
+	{
+		public static string GamingName;
+	}
+}
