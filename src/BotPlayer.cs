@@ -91,9 +91,7 @@ public class BotPlayer : NetworkBehaviour
             }
             else if (StockExchange.GameManager.singleton.CurrentRound == 2)
             {
-                // The arguments are passed in the order (Max, Min), but PlayRandom declares (Min,
-                // Max), so its "Min" receives the highest-valued company.
-                PlayRandom(MaxCompany,MinCompany);
+                PlayRandom(MinCompany, MaxCompany);
             }
             else if (StockExchange.GameManager.singleton.CurrentRound == 3)
             {

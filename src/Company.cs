@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
@@ -109,6 +110,19 @@ public class Company : NetworkBehaviour
 
     public class CompanyDataList : SyncListStruct<CompanyData>
     {
+    }
+
+    public long NetworkCurrentValue
+    {
+        get
+        {
+            return CurrentValue;
+        }
+        [param: In]
+        set
+        {
+            SetSyncVar<long>(value, ref CurrentValue, 1);
+        }
     }
 }
 

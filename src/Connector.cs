@@ -9,11 +9,13 @@ public class Connector : MonoBehaviour {
     {
         LANManager.instance.IsSinglePlayer = false;
         SoundManager.Instance.PlayClickSound();
+        LANManager.instance.StartHost();
     }
 
     public void createSinglePlayer()
     {
         LANManager.instance.IsSinglePlayer = true;
+        LANManager.instance.StartHost();
     }
 
 }

@@ -24,10 +24,9 @@ public class GiftClaiming : MonoBehaviour {
         claimButton.onClick.RemoveAllListeners();
         claimButton.onClick.AddListener(() => ClaimGift());
 
-        // Only the day of the month is compared. The same day number in a different month does not
-        // count as a new day.
+        // Days are counted from the start of the calendar, so the same day number in another month is a new day.
         Current = DateTime.Now;
-        currentDay = Current.Day;
+        currentDay = Current.Date.Ticks / TimeSpan.TicksPerDay;
         LastDay = LastDate();
         // The startup gift takes priority over the daily gift on first run.
         if (!StockExchange.Settings.WasFirstStartup)
@@ -91,6 +90,7 @@ public class GiftClaiming : MonoBehaviour {
     public void GiveVideoGift()
     {
         Title.text = "Video Gift";
+        IsVideoGift = true;
         GiftBox.SetActive(true);
         List<long> gifts = new List<long>() { 1000, 2000, 3000, 4000, 5000, 7000, 8000, 9000, 10000 };
         int i = UnityEngine.Random.Range(0, gifts.Count);
@@ -102,12 +102,13 @@ public class GiftClaiming : MonoBehaviour {
 
     public void SaveClaimDate()
     {
+        syvanex.DataSaving.Saver.SaveData("LastClaimDay", "ClaimDay", currentDay);
     }
 
     public long LastDate()
     {
-        long lastDateSaved = 0;
+        long lastDateSaved = (long)syvanex.DataSaving.Saver.LoadData("LastClaimDay", "ClaimDay");
 
-        return 0;
+        return lastDateSaved;
     }
 }

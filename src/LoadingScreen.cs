@@ -49,6 +49,7 @@ public class LoadingScreen : MonoBehaviour
     /// </summary>
     public IEnumerator LoadLevel()
     {
+        DataSaver.LoadSettings();
         if (DataSaver.IsFirstStartup())
         {
             Levelname = "Tutorial";

@@ -56,10 +56,10 @@ public class MessageBox : MonoBehaviour
     public void ShowMessage(string message, UnityAction ConfirmationEvent)
     {
         this.Message.text = message;
-        OkayButton.GetComponentInChildren<Text>().text = "Leave";
-        CancelButton.GetComponentInChildren<Text>().text = "Cancel";
         OkayButton.gameObject.SetActive(true);
         CancelButton.gameObject.SetActive(true);
+        OkayButton.GetComponentInChildren<Text>().text = "Leave";
+        CancelButton.GetComponentInChildren<Text>().text = "Cancel";
         OkayButton.onClick.RemoveAllListeners();
         OkayButton.onClick.AddListener(ConfirmationEvent);
         CancelButton.onClick.RemoveAllListeners();

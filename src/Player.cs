@@ -299,9 +299,9 @@ public class Player : NetworkBehaviour {
 		var money = Money;
 		Company company = CompanyListHandler.FindCompanyByName (companyName);
 		if (company.CurrentValue <= 0) {
-			Shares.CmdUpdateShareQuantity(company.Name,-Shares.GetShareStatus(company.Name));
 			money = money + (Shares.GetShareStatus (company.Name) * company.CompanyinfoList [0].Value);
 			CmdSellPop(company.Name,Shares.GetShareStatus(company.Name)," using Debenture");
+			Shares.CmdUpdateShareQuantity(company.Name,-Shares.GetShareStatus(company.Name));
 			CmdSetMoney (money, PlayerXp);
 			PlayNext ();
 		} else {
