@@ -25,7 +25,16 @@ public static class Program
         SceneManager.LoadScene("Loading");
         string line;
         while ((line = Console.ReadLine()) != null)
-            Run(line);
+        {
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("Unreadable command: " + line);
+            }
+        }
         return 0;
     }
 

@@ -119,11 +119,6 @@ namespace UnityEngine
         {
             return components.OfType<T>().FirstOrDefault();
         }
-
-        public T GetComponentInChildren<T>()
-        {
-            return transform.GetComponentInChildren<T>();
-        }
     }
 
     public class Component : Object
@@ -143,20 +138,20 @@ namespace UnityEngine
         }
 
         /// <summary>This object and its descendants, leaving out inactive ones, as the engine does.</summary>
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> found = new List<T>();
-            Collect(transform, found, includeInactive);
+            Collect(transform, found);
             return found.ToArray();
         }
 
-        static void Collect<T>(Transform t, List<T> found, bool includeInactive)
+        static void Collect<T>(Transform t, List<T> found)
         {
-            if (!includeInactive && !t.gameObject.activeSelf)
+            if (!t.gameObject.activeSelf)
                 return;
             found.AddRange(t.gameObject.components.OfType<T>());
             foreach (Transform child in t.children)
-                Collect(child, found, includeInactive);
+                Collect(child, found);
         }
     }
 
@@ -169,11 +164,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation;
 
-        public Transform parent
-        {
-            get { return parentTransform; }
-            set { SetParent(value); }
-        }
+        public Transform parent => parentTransform;
 
         public void SetParent(Transform newParent)
         {

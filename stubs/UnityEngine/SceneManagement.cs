@@ -33,7 +33,6 @@ namespace UnityEngine.SceneManagement
             pending = null;
             LoadScene(loading.sceneName);
             loading.progress = 1;
-            loading.isDone = true;
         }
     }
 }

@@ -99,9 +99,6 @@ namespace UnityEngine
 
         /// <summary>The maximum is left out.</summary>
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive > minInclusive ? random.Next(minInclusive, maxExclusive) : minInclusive;
-
-        /// <summary>The maximum is included.</summary>
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
     }
 
     public static class Time
@@ -182,6 +179,5 @@ namespace UnityEngine
         /// <summary>Loading takes no time here, so it stands at once where the engine holds it.</summary>
         public float progress = 0.9f;
         public bool allowSceneActivation = true;
-        public bool isDone;
     }
 }
