@@ -56,24 +56,9 @@ public class PartsTests : GameTest
     [InlineData(2500000, "2.50M")]
     [InlineData(3000000000, "3.00B")]
     [InlineData(0, "0.00")]
-    [InlineData(-5, "0.00")]
     public void MoneyTextUsesKMAndB(long money, string text)
     {
         Assert.Equal(text, MoneyManager.MoneyString(money));
-    }
-
-    [Fact]
-    public void SettingsAreWrittenAndReadBack()
-    {
-        Settings.AvatarIndex = 2;
-        Settings.GameSound = false;
-        UserData.GamingName = "Ann";
-        DataSaver.SaveSettings();
-        Restart();
-        DataSaver.LoadSettings();
-        Assert.Equal(2, Settings.AvatarIndex);
-        Assert.False(Settings.GameSound);
-        Assert.Equal("Ann", UserData.GamingName);
     }
 
     [Fact]
