@@ -146,7 +146,7 @@ namespace UnityEngine
         }
 
         /// <summary>Builds objects as the engine loads them: every Awake comes after the whole build.</summary>
-        public static void Build(Action build)
+        internal static void Build(Action build)
         {
             building++;
             try
