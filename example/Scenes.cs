@@ -208,7 +208,8 @@ public static class Scenes
         ui.CompanySelectionBox = selection.gameObject;
 
         ui.CompanyLogo = Image("CompanyLogo", ui.transform);
-        ui.CompanyName = Label("CompanyName", ui.transform);
+        ui.CompanyLogo.sprite = companies.ListOfCompany[0].CompanyLogo;
+        ui.CompanyName = Label("CompanyName", ui.transform, names[0]);
         ui.ToBuyOrSell = Add<InputField>("Amount", ui.transform);
         ui.ToBuyOrSell.textComponent = Label("Text", ui.ToBuyOrSell.transform);
         ui.ToBuyOrSell.onValueChanged.AddListener(text => ui.OnInputChanged());

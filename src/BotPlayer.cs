@@ -140,6 +140,10 @@ public class BotPlayer : NetworkBehaviour
                 return;
             }
         }
+        else
+        {
+            PassTurn();
+        }
     }
     /// <summary>
     /// Sell Shares of a Company.

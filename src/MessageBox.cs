@@ -43,8 +43,11 @@ public class MessageBox : MonoBehaviour
     public void ShowMessage(string message)
     {
         this.Message.text = message;
-        // The label is reset because the confirm variant renames this button to "Leave".
+        // The label and listener are reset because the confirm variant renames this button to "Leave"
+        // and replaces its listener.
         OkayButton.GetComponentInChildren<Text>().text = "Okay";
+        OkayButton.onClick.RemoveAllListeners();
+        OkayButton.onClick.AddListener(CloseBox);
         OkayButton.gameObject.SetActive(true);
         CancelButton.gameObject.SetActive(false);
         messageBox.SetActive(true);

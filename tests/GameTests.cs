@@ -35,6 +35,8 @@ public class GameTests : GameTest
     public void NextAndPreviousWrapAroundTheCompanies()
     {
         Started();
+        Assert.Equal("Steel", TextAt("GameUI/CompanyName"));
+        Assert.Equal("Steel logo", Find<Image>("GameUI/CompanyLogo").sprite.name);
         Do("click Previous");
         Assert.Equal("Telecom", TextAt("GameUI/CompanyName"));
         Assert.Equal("Telecom logo", Find<Image>("GameUI/CompanyLogo").sprite.name);
@@ -168,6 +170,14 @@ public class GameTests : GameTest
         bot.PlayTurn();
         Assert.Equal(0, bot.GetShareStatus("Telecom"));
         Assert.Equal(money + 500 * 35, bot.BotMoney);
+
+        // A buy of a bankrupt company passes the turn, as a sale of one does.
+        Co("Pharma").CurrentValue = 0;
+        Manager.NetworkCurrentRound = 2;
+        long playing = Manager.CurrentPlayingSeat;
+        bot.BuyShares(500, Co("Pharma"));
+        Assert.Equal(0, bot.GetShareStatus("Pharma"));
+        Assert.NotEqual(playing, Manager.CurrentPlayingSeat);
     }
 
     [Fact]

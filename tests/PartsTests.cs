@@ -23,6 +23,10 @@ public class PartsTests : GameTest
         MessageBox.singleton.ShowMessage("Hello");
         Assert.Equal("Okay", TextAt("Okay/Text"));
         Assert.False(Shown("Cancel"));
+        confirmed = false;
+        Do("click Okay");
+        Assert.False(confirmed);
+        Assert.False(Shown("MessageBox/Box"));
     }
 
     [Fact]
