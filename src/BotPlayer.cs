@@ -371,9 +371,9 @@ public class BotPlayer : NetworkBehaviour
         }
         if (WishesToSell == true && CanNeitherBuyNorSell == false)
         {
-            // Selling is skipped when the weakest company's card total is positive, since no drop
-            // is expected.
-            if (MinCompValue > 0)
+            // Selling is skipped unless the weakest company's card total is negative, since no drop
+            // is expected otherwise.
+            if (MinCompValue < 0)
             {
                 SellShares(MaxsellValue, Mincompany);
             }

@@ -45,7 +45,7 @@ public class DataSaver
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SettingsBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/DataFiles/UserSettings.data", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/DataFiles/UserSettings.data", FileMode.Open);
 
             SavedSettings savedSettings = (SavedSettings)bf.Deserialize(file);
 
@@ -57,6 +57,7 @@ public class DataSaver
             Debug.Log(file.ToString());
 
             file.Close();
+            OnSettingsLoaded?.Invoke();
         }
     }
 
@@ -66,7 +67,7 @@ public class DataSaver
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SettingsBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/DataFiles/UserSettings.data", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/DataFiles/UserSettings.data", FileMode.Open);
 
             bool IsFirstStartup = ((SavedSettings)bf.Deserialize(file)).IsFirstStartUp;
 
@@ -102,6 +103,7 @@ public class DataSaver
     {
         MemoryStream memStream = new MemoryStream();
         BinaryFormatter binForm = new BinaryFormatter();
+        binForm.Binder = new SettingsBinder();
 
         memStream.Write(bytes, 0, bytes.Length);
         memStream.Seek(0, SeekOrigin.Begin);
@@ -133,7 +135,7 @@ public class DataSaver
         return long.Parse(DecryptedString); 
     }
 
-    // Only lets the settings file resolve the game's own types and plain value types
+    // Only lets the settings file and bytes read back resolve the game's own types and plain value types
     private sealed class SettingsBinder : SerializationBinder
     {
         public override Type BindToType(string assemblyName, string typeName)

@@ -47,7 +47,7 @@ public class FreeStockCashHandler : MonoBehaviour
     void Update()
     {
         int CMinutes = counterValue % 60;
-        int Minutes = (counterValue / 60) % 60;
+        int Minutes = counterValue / 60;
 
         counterText.text = string.Format("{0:0}:{1:00}", Minutes, CMinutes);
     }
@@ -66,12 +66,14 @@ public class FreeStockCashHandler : MonoBehaviour
 
     public void GoToMaximize()
     {
-        if (focusCounter >= 2)
+        // Only a pause since the last time counts: focus can come back without one.
+        if (focusCounter >= 2 && lastMinimize != default(DateTime))
         {
             minimizedSeconds = (System.DateTime.Now - lastMinimize).TotalSeconds;
 
             print(minimizedSeconds);
             counterValue -= (int)minimizedSeconds;
+            lastMinimize = default(DateTime);
         }
     }
 }

@@ -160,8 +160,12 @@ public class GameUIManager : NetworkBehaviour
     void Update()
     {
 
-        GameMoney.text = MoneyManager.MoneyString(GameManager.LocalPlayer.Money, "00");
-        PlayerXP.text = GameManager.LocalPlayer.PlayerXp.ToString();
+        // Until the local player has spawned there is no money or XP to show.
+        if (GameManager.LocalPlayer != null)
+        {
+            GameMoney.text = MoneyManager.MoneyString(GameManager.LocalPlayer.Money, "00");
+            PlayerXP.text = GameManager.LocalPlayer.PlayerXp.ToString();
+        }
         RoundText.text = GameManager.singleton.RoundString;
 
         if (GameManager.singleton.HasGameStarted)
@@ -175,8 +179,6 @@ public class GameUIManager : NetworkBehaviour
 
 
 
-        // The guard covers only this block; the lines above and the branch below already read
-        // LocalPlayer.
         if(GameManager.LocalPlayer!=null)
         {
             if (GameManager.singleton.CurrentPlayingSeat == GameManager.LocalPlayer.SeatID && GameManager.singleton.CanPlay)
@@ -196,8 +198,8 @@ public class GameUIManager : NetworkBehaviour
 
 
 
-        // Non-host clients get the blocking band until the host starts, then while their seat
-        // cannot play. The host returns early and leaves these widgets as they are.
+        // Non-host clients get the blocking band until the host starts, then while their player has
+        // not spawned or their seat cannot play. The host returns early and leaves these widgets as they are.
         if (!isServer & !GameManager.singleton.HasGameStarted)
         {
             WaitingText.gameObject.SetActive(true);
@@ -206,7 +208,7 @@ public class GameUIManager : NetworkBehaviour
             //Avoids interaction
             band.SetActive(true);
             
-        }else if(!isServer && GameManager.singleton.HasGameStarted && !GameManager.LocalPlayer.seat.CanPlay)
+        }else if(!isServer && GameManager.singleton.HasGameStarted && (GameManager.LocalPlayer == null || !GameManager.LocalPlayer.seat.CanPlay))
         {
             WaitingText.text = "Waiting Bargain Period to complete";
             WaitingText.gameObject.SetActive(true);
@@ -725,8 +727,7 @@ public class GameUIManager : NetworkBehaviour
     bool IsXpIconBusy = false;
     public IEnumerator PlayHitAnim()
     {
-        // A hit arriving while the pulse is running skips the pulse, yet it still clears the busy
-        // flag and resets the scale, cutting the running pulse short.
+        // A hit arriving while the pulse is running skips the pulse and leaves the running one as it is.
         if (!IsXpIconBusy)
         {
             
@@ -753,10 +754,10 @@ public class GameUIManager : NetworkBehaviour
                 XpImage.transform.localScale = Vector3.MoveTowards(XpImage.transform.localScale, EndSize, 20f * Time.deltaTime);
                 yield return null;
             }
-        }
 
-        IsXpIconBusy = false;
-        XpImage.transform.localScale = Vector3.one;
+            IsXpIconBusy = false;
+            XpImage.transform.localScale = Vector3.one;
+        }
     }
 
 

@@ -72,8 +72,8 @@ public class LeaderboardManager : MonoBehaviour
 
         }
 
-        // Rows are built in the order of Data.Scores, not the order in which Social.LoadUsers
-        // returns the profiles.
+        // Rows are built once Social.LoadUsers has returned the profiles, in the order of
+        // Data.Scores, not the order of the profiles.
         Social.LoadUsers(Leaders.ToArray(), Users =>
         {
             foreach (var score in Data.Scores)
@@ -85,9 +85,9 @@ public class LeaderboardManager : MonoBehaviour
                     users.Add(user2);
                 }
             }
+            MessageBox.singleton.ShowMessage(users.Count.ToString() + " Found");
+            StartCoroutine(SlowSpawnGlobal(users.ToArray()));
         });
-        MessageBox.singleton.ShowMessage(users.Count.ToString() + " Found");
-        StartCoroutine(SlowSpawnGlobal(users.ToArray()));
     }
 
     /// <summary>
@@ -117,9 +117,9 @@ public class LeaderboardManager : MonoBehaviour
                     users.Add(user2);
                 }
             }
+            MessageBox.singleton.ShowMessage(users.Count.ToString() + " Found");
+            StartCoroutine(SlowSpawnFriends(users.ToArray()));
         });
-        MessageBox.singleton.ShowMessage(users.Count.ToString() + " Found");
-        StartCoroutine(SlowSpawnFriends(users.ToArray()));
     }
 
 

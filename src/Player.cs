@@ -57,7 +57,7 @@ public class Player : NetworkBehaviour {
 			}
 		}
 
-		if (Input.GetKeyDown (KeyCode.B)) {
+		if (isLocalPlayer && Input.GetKeyDown (KeyCode.B)) {
 			OnMoneyCheckPointCrossed (MoneyCheckPoint-50000);
 		}
 
@@ -137,6 +137,7 @@ public class Player : NetworkBehaviour {
 					GameManager.singleton.NetworkCurrentPlayingSeat = 1;
 				}else{
 					GameManager.singleton.NetworkCurrentPlayingSeat = 1;
+					GameManager.singleton.NetworkCurrentRound ++;
 					PlayNext();
 					return;
 				}
@@ -146,6 +147,7 @@ public class Player : NetworkBehaviour {
 					GameManager.singleton.NetworkCurrentPlayingSeat = 1;
 				}else{
 					GameManager.singleton.NetworkCurrentPlayingSeat = 1;
+					GameManager.singleton.NetworkCurrentRound ++;
 					PlayNext();
 					return;
 				}
@@ -178,7 +180,7 @@ public class Player : NetworkBehaviour {
 				long calculateMoney;
 				calculateMoney = Money;
 		if (company.CurrentValue > 0) {
-			if (calculateMoney >= Value * company.CurrentValue) {
+			if (calculateMoney >= Value * (UsingRightIssue ? 10 : company.CurrentValue)) {
 				Shares.CmdUpdateShareQuantity (company.Name, Value);
 				if (!UsingRightIssue) {
 					calculateMoney = calculateMoney - (Value * company.CurrentValue);
@@ -229,8 +231,7 @@ public class Player : NetworkBehaviour {
 			}
 		} else {
 			if (company.CurrentValue > 0) {
-				calculateMoney = calculateMoney + Value * company.CurrentValue;
-				CmdSetMoney (calculateMoney, PlayerXp);
+				AddMoney (Value * company.CurrentValue);
 			}
 		}
 	}
@@ -290,12 +291,12 @@ public class Player : NetworkBehaviour {
 	}
 	[Command]
 	public void CmdApplyDebenture(string companyName){
-		if (isLocalPlayer) {
-			RpcApplyDebenture (companyName);
-		}
+		RpcApplyDebenture (companyName);
 	}
 	[ClientRpc]
 	public void RpcApplyDebenture(string companyName){
+		if (!isLocalPlayer)
+			return;
 		var money = Money;
 		Company company = CompanyListHandler.FindCompanyByName (companyName);
 		if (company.CurrentValue <= 0) {
@@ -349,6 +350,7 @@ public class Player : NetworkBehaviour {
 	public void CmdPop(string Message){
 		RpcPop (Message);
 	}
+	[ClientRpc]
 	public void RpcPop(string Message){
 		PopManager.Instance.Pop(transform,10,1,Message,Color.white);
 	}

@@ -132,6 +132,14 @@ public class GameTests : GameTest
         Do("click Pass");
         Assert.Equal(2, Manager.CurrentPlayingSeat);
         Assert.Equal("Passed", TextAt("Popups/Popup"));
+
+        // A seat 1 that sits out the period is skipped, and the round still moves on.
+        long round = Manager.CurrentRound;
+        Manager.Seats[0].CanPlay = false;
+        Manager.NetworkCurrentPlayingSeat = 4;
+        Me.PlayNext();
+        Assert.Equal(2, Manager.CurrentPlayingSeat);
+        Assert.Equal(round + 1, Manager.CurrentRound);
     }
 
     [Fact]
@@ -170,6 +178,15 @@ public class GameTests : GameTest
         bot.PlayTurn();
         Assert.Equal(0, bot.GetShareStatus("Telecom"));
         Assert.Equal(money + 500 * 35, bot.BotMoney);
+
+        // In round 1 it sells the holding whose cards predict a drop.
+        for (int i = 0; i < 5; i++)
+            bot.seat.CardsOnSeat[i] = new Card { Type = cardtype.standard, CompanyName = "Telecom", CardValue = -5 };
+        bot.companies[5] = new PlayerCompanyDetails("Telecom", 500);
+        Manager.NetworkCurrentRound = 1;
+        bot.PlayTurn();
+        Assert.Equal(0, bot.GetShareStatus("Telecom"));
+        Assert.Equal(money + 1000 * 35, bot.BotMoney);
 
         // A buy of a bankrupt company passes the turn, as a sale of one does.
         Co("Pharma").CurrentValue = 0;
@@ -238,9 +255,11 @@ public class GameTests : GameTest
         Assert.Equal("Right Issue", TextAt("Card1/Name"));
         Assert.False(Find<Button>("Card1").interactable);
         Assert.Equal("Steel(Right Issue)", TextAt("RightIssues/RightIssue/CompanyName"));
+        // Affordable at 10, though not at the market price of 40.
+        Me.NetworkMoney = 10000;
         Do("click RightIssue/Use");
         Assert.Equal(1500, Me.Shares.GetShareStatus("Steel"));
-        Assert.Equal(195000, Me.Money);
+        Assert.Equal(5000, Me.Money);
         Assert.False(Shown("RightIssues/RightIssue"));
     }
 

@@ -45,7 +45,7 @@ namespace syvanex.DataSaving
             if (File.Exists(Application.persistentDataPath + "/DataFiles/" + UniqueKey + ".data"))
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream fs = File.Open(Application.persistentDataPath + "/DataFiles/" + UniqueKey + ".data",FileMode.Open);
+                using FileStream fs = File.Open(Application.persistentDataPath + "/DataFiles/" + UniqueKey + ".data",FileMode.Open);
                 var TempData = (Data)bf.Deserialize(fs);
                 if (((string)TempData).Contains(Encoder.EncodeToMD5(Password)))
                 {
