@@ -584,17 +584,22 @@ public class GameUIManager : NetworkBehaviour
     }
 
     /// <summary>
-    /// A Debenture card is marked used only when the chosen company's value is negative; any other
-    /// card is always marked used.
+    /// Out of turn a card does nothing and stays unused. A Debenture card is marked used only when the
+    /// chosen company is bankrupt (its value zero or below); any other card is always marked used.
     /// </summary>
     public void SelectCompany(string companyName)
     {
+        if (GameManager.singleton.CurrentPlayingSeat != GameManager.LocalPlayer.SeatID)
+        {
+            CloseSelectionBox();
+            return;
+        }
         GameManager.LocalPlayer.UsePSecialCard(CardName, companyName);
 
 
         if (CardName == "Debenture")
         {
-            if (CompanyListHandler.FindCompanyByName(companyName).CurrentValue < 0)
+            if (CompanyListHandler.FindCompanyByName(companyName).CurrentValue <= 0)
             {
                 Card.SetUsed();
             }

@@ -268,8 +268,9 @@ public class GameTests : GameTest
     {
         Started();
         Me.Shares.CmdUpdateShareQuantity("Steel", 1000);
-        Co("Steel").CurrentValue = -5;
+        Co("Steel").CurrentValue = 0;
         PlaySpecial("Debenture", "Steel");
+        Assert.False(Find<Button>("Card1").interactable);
         Assert.Equal(240000, Me.Money);
         Assert.Equal(0, Me.Shares.GetShareStatus("Steel"));
         Assert.Equal("Sold 1000 Shares of Steel using Debenture", TextAt("Popups/Popup"));
@@ -280,7 +281,13 @@ public class GameTests : GameTest
     {
         Started();
         Co("Steel").CurrentValue = 70;
+        // Out of turn the card does nothing and can still be played.
+        Manager.NetworkCurrentPlayingSeat = 2;
         PlaySpecial("Suspend", "Steel");
+        Assert.Equal(70, Co("Steel").CurrentValue);
+        Assert.True(Find<Button>("Card1").interactable);
+        Manager.NetworkCurrentPlayingSeat = 1;
+        Do("click Card1", "click SelectCompany/Steel");
         Assert.Equal(40, Co("Steel").CurrentValue);
     }
 
