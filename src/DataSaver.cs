@@ -135,7 +135,7 @@ public class DataSaver
         return long.Parse(DecryptedString); 
     }
 
-    // Only lets the settings file and bytes read back resolve the game's own types and plain value types
+    // Only lets the settings file and ConvertBytesToObject resolve the game's own types and plain value types
     private sealed class SettingsBinder : SerializationBinder
     {
         public override Type BindToType(string assemblyName, string typeName)
