@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
@@ -118,7 +117,6 @@ public class Company : NetworkBehaviour
         {
             return CurrentValue;
         }
-        [param: In]
         set
         {
             SetSyncVar<long>(value, ref CurrentValue, 1);

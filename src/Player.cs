@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using StockExchange;
@@ -397,7 +396,7 @@ public class Player : NetworkBehaviour {
 		get{
 			return SeatID;
 		}
-		[param:In]set{
+		set{
 			SetSyncVar<long>(value,ref SeatID,1);
 
 		}
@@ -406,7 +405,7 @@ public class Player : NetworkBehaviour {
 		get{
 			return GamingName;
 		}
-		[param:In]set{
+		set{
 			SetSyncVar<string>(value,ref GamingName,2);
 
 		}
@@ -415,7 +414,7 @@ public class Player : NetworkBehaviour {
 		get{
 			return Money;
 		}
-		[param:In]set{
+		set{
 			SetSyncVar<long>(value,ref Money,4);
 
 		}
@@ -425,7 +424,7 @@ public class Player : NetworkBehaviour {
 		get{
 			return PlayerXp;
 		}
-		[param:In]set{
+		set{
 			SetSyncVar<long>(value,ref PlayerXp,8);
 
 		}
@@ -434,7 +433,7 @@ public class Player : NetworkBehaviour {
 		get{
 			return AvatarIndex;
 		}
-		[param:In]set{
+		set{
 			SetSyncVar<int>(value,ref AvatarIndex,16);
 
 		}

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -142,31 +141,26 @@ namespace StockExchange
 		public bool NetworkIsGameOnWait
 		{
 			get { return IsGameOnWait; }
-			[param: In]
 			set { SetSyncVar<bool>(value, ref IsGameOnWait, 4); }
 		}
 		public long NetworkCurrentPlayingSeat
 		{
 			get { return CurrentPlayingSeat; }
-			[param: In]
 			set { SetSyncVar<long>(value, ref CurrentPlayingSeat, 8); }
 		}
 		public long NetworkCurrentRound
 		{
 			get { return CurrentRound; }
-			[param: In]
 			set { SetSyncVar<long>(value, ref CurrentRound, 16); }
 		}
 		public float NetworkcurrentTime
 		{
 			get { return currentTime; }
-			[param: In]
 			set { SetSyncVar<float>(value, ref currentTime, 64); }
 		}
 		public string NetworkRoundString
 		{
 			get { return RoundString; }
-			[param: In]
 			set { SetSyncVar<string>(value, ref RoundString, 128); }
 		}
 	}
