@@ -172,12 +172,11 @@ public class Player : NetworkBehaviour {
 		GameManager.singleton.NetworkCurrentPlayingSeat = NextSeat;
 		GameManager.singleton.NetworkCurrentRound = CurrentRound;
 		GameManager.singleton.NetworkcurrentTime = GameManager.singleton.MaxTime;
-		GameManager.singleton.NetworkRoundString = string.Concat("ROUND ",CurrentRound);
+		GameManager.singleton.NetworkRoundString = "ROUND " + CurrentRound;
 	}
 	public virtual void BuyShares(long Value, Company company,string Extra = "",bool UsingRightIssue = false){
 
-				long calculateMoney;
-				calculateMoney = Money;
+		long calculateMoney = Money;
 		if (company.CurrentValue > 0) {
 			if (calculateMoney >= Value * (UsingRightIssue ? 10 : company.CurrentValue)) {
 				Shares.CmdUpdateShareQuantity (company.Name, Value);
@@ -207,8 +206,7 @@ public class Player : NetworkBehaviour {
 	}
 
 	public virtual void SellShares(long Value, Company company,string Extra = "",bool DirectSell = false){
-		long calculateMoney;
-		calculateMoney = Money;
+		long calculateMoney = Money;
 		if (!DirectSell) {
 			if (company.CurrentValue > 0) {
 				if (-Value <= Shares.GetShareStatus (company.Name)) {
@@ -260,7 +258,7 @@ public class Player : NetworkBehaviour {
 	}
 	[ClientRpc]
 	void RpcBuyPop(string company,long Value,string Extra){
-		PopManager.Instance.Pop(transform,5,1,"Bought " + Value + " Shares of " + company+string.Empty + Extra,Color.green);
+		PopManager.Instance.Pop(transform,5,1,"Bought " + Value + " Shares of " + company + Extra,Color.green);
 	}
 	[Command]
 	void CmdSellPop(string company,long Value,string Extra){
@@ -268,7 +266,7 @@ public class Player : NetworkBehaviour {
 	}
 	[ClientRpc]
 	void RpcSellPop(string company,long Value,string Extra){
-		PopManager.Instance.Pop(transform,5,1,"Sold " + Value + " Shares of " + company+string.Empty + Extra,Color.red);
+		PopManager.Instance.Pop(transform,5,1,"Sold " + Value + " Shares of " + company + Extra,Color.red);
 	}
 
 
