@@ -19,16 +19,16 @@ public class GameUIManager : NetworkBehaviour
 
 
     public InputField ToBuyOrSell;
-    public UnityEngine.UI.Button Next;
-    public UnityEngine.UI.Button Previous;
+    public Button Next;
+    public Button Previous;
 
 
-    public UnityEngine.UI.Button Add;
-    public UnityEngine.UI.Button Subtract;
+    public Button Add;
+    public Button Subtract;
 
 
-    public UnityEngine.UI.Button PlayButton;
-    public UnityEngine.UI.Button PassButton;
+    public Button PlayButton;
+    public Button PassButton;
 
 
     public Text AmountPayable;
@@ -320,14 +320,14 @@ public class GameUIManager : NetworkBehaviour
     /// </summary>
     public void UpdateValues()
     {
-        if ((NewAmount > 0))
+        if (NewAmount > 0)
         {
             ToBuyOrSell.text = "+" + NewAmount.ToString();
             ToBuyOrSell.textComponent.color = Color.green;
             ToBuyOrSell.gameObject.SetActive(true);
             AmountPayable.text = "Amount Payable " + MoneyManager.MoneyString((CompanyListHandler.singleton.ListOfCompany[currIndex].CurrentValue * ConvertToAbsolute(NewAmount)), "00");
         }
-        else if ((NewAmount < 0))
+        else if (NewAmount < 0)
         {
             ToBuyOrSell.text = NewAmount.ToString();
 
@@ -431,9 +431,7 @@ public class GameUIManager : NetworkBehaviour
                         if (GameManager.LocalPlayer.seat.CardsOnSeat[a].Type == cardtype.standard)
                         {
                             //sets the value of the text
-                            Text TempTextValue = VisualCardList.singleton.VisualCardsList[a].ValueText;
-                            Card Tempcard = GameManager.LocalPlayer.seat.CardsOnSeat[a];
-                            TempTextValue.text = Tempcard.CardValue.ToString();
+                            VisualCardList.singleton.VisualCardsList[a].ValueText.text = GameManager.LocalPlayer.seat.CardsOnSeat[a].CardValue.ToString();
                             //sets the company logo
                             VisualCardList.singleton.VisualCardsList[a].CompanyLogo.sprite =  CompanyListHandler.FindCompanyByName(GameManager.LocalPlayer.seat.CardsOnSeat[a].CompanyName).CompanyLogo;
                             //sets the company name
@@ -487,7 +485,7 @@ public class GameUIManager : NetworkBehaviour
         // again; that second pass goes through the signed branch.
         if (!ToBuyOrSell.text.Contains("+") && !ToBuyOrSell.text.Contains("-"))
         {
-            if ((NewAmount > 0))
+            if (NewAmount > 0)
             {
                 if (!ToBuyOrSell.text.Contains("+") && !ToBuyOrSell.text.Contains("-"))
                 {
@@ -505,7 +503,7 @@ public class GameUIManager : NetworkBehaviour
                     AmountPayable.text = "Amount Payable " + MoneyManager.MoneyString((CompanyListHandler.singleton.ListOfCompany[currIndex].CurrentValue * ConvertToAbsolute(NewAmount)), "00");
                 }
             }
-            else if ((NewAmount < 0))
+            else if (NewAmount < 0)
             {
                 if (!ToBuyOrSell.text.Contains("-"))
                 {
