@@ -20,8 +20,7 @@ public class BotPlayer : NetworkBehaviour
     {
         GetComponent<Button>().onClick.RemoveAllListeners();
         GetComponent<Button>().onClick.AddListener(delegate { PlayerSharesDisplayBox.instance.DisplayBox(this); });
-        int a = Random.Range(0, GameUIManager.singleton.Avatars.Count);
-        Avatar.sprite = GameUIManager.singleton.Avatars[a];
+        Avatar.sprite = GameUIManager.singleton.Avatars[Random.Range(0, GameUIManager.singleton.Avatars.Count)];
         for (int i = 0; i < CompanyListHandler.singleton.ListOfCompany.Count; i++)
         {
             PlayerCompanyDetails details = new PlayerCompanyDetails(CompanyListHandler.singleton.ListOfCompany[i].Name, 0);
@@ -180,7 +179,7 @@ public class BotPlayer : NetworkBehaviour
 
     public void PassTurn()
     {
-        PopManager.Instance.Pop(transform, 10, 1, $"Passed", Color.white);
+        PopManager.Instance.Pop(transform, 10, 1, "Passed", Color.white);
         StockExchange.GameManager.LocalPlayer.PlayNext();
     }
     /// <summary>
@@ -220,15 +219,15 @@ public class BotPlayer : NetworkBehaviour
     /// <summary>
     /// Gets the total value of a specific company on a specific list of cards .
     /// </summary>
-    /// <param name="Co"></param>
-    /// <param name="Li"></param>
+    /// <param name="Details"></param>
+    /// <param name="Cards"></param>
     /// <returns></returns>
-    private long GetTotalCardValue(PlayerCompanyDetails Co, Seat.CardSList Li)
+    private long GetTotalCardValue(PlayerCompanyDetails Details, Seat.CardSList Cards)
     {
         long TotalValue = 0;
-        foreach (Card item in Li)
+        foreach (Card item in Cards)
         {
-            if (item.CompanyName == Co.CompanyName)
+            if (item.CompanyName == Details.CompanyName)
             {
                 // A company's card value is the sum over matching cards. For example, cards of +5
                 // and -2 for the same company give 3.
@@ -250,19 +249,18 @@ public class BotPlayer : NetworkBehaviour
         {
             PlayersComapnies.Add(new PlayerCompanyDetails(item.CompanyName, GetTotalCardValue(item, Cards)));
         }
-        // Despite its name, MaxValue tracks the minimum here.
-        long MaxValue = PlayersComapnies[0].ShareValue;
+        long MinValue = PlayersComapnies[0].ShareValue;
         for (int i = 0; i < PlayersComapnies.Count; i++)
         {
-            if (PlayersComapnies[i].ShareValue < MaxValue)
+            if (PlayersComapnies[i].ShareValue < MinValue)
             {
-                MaxValue = PlayersComapnies[i].ShareValue;
+                MinValue = PlayersComapnies[i].ShareValue;
             }
         }
-        Value = MaxValue;
+        Value = MinValue;
         foreach (var item in PlayersComapnies)
         {
-            if (item.ShareValue == MaxValue)
+            if (item.ShareValue == MinValue)
             {
                 // Ties resolve to the last matching company, the same as in
                 // GetCompanyWithMaxValue.
@@ -439,11 +437,10 @@ public class BotPlayer : NetworkBehaviour
     /// <param name="Max"></param>
     public void PlayRandom(Company Min, Company Max)
     {
-        long Random_;
         // The integer range 0 to 10 makes values 5 to 10 (six of eleven) choose selling.
-        Random_ = Random.Range(0, 11);
+        long Decision = Random.Range(0, 11);
 
-        if (Random_ >= 5)
+        if (Decision >= 5)
         {
             //If The decision is of needing to sell 
             //Sell if possible
@@ -470,7 +467,7 @@ public class BotPlayer : NetworkBehaviour
     /// <returns></returns>
     public bool HasNiceCardsForCompany(string CompanyName)
     {
-        long TotalValue = 0; ;
+        long TotalValue = 0;
         foreach (var item in seat.CardsOnSeat)
         {
             if (item.CompanyName == CompanyName)
