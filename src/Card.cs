@@ -32,7 +32,7 @@ public struct Card
 
         int val = CardValues[CardPos];
 
-        Card g = new Card();
+        Card card = new Card();
 
         // Values 48 and 49 out of 0 to 49 make about 4% of cards special.
         int SpecialChance = Random.Range(0, 50);
@@ -46,16 +46,16 @@ public struct Card
         if(SpecialChance > 47)
         {
             // Special cards leave CompanyName null and CardValue 0.
-            g.Type = cardtype.special;
-            g.SpecialCard = SpecialCardList.instance.SelectOne().Name;
+            card.Type = cardtype.special;
+            card.SpecialCard = SpecialCardList.instance.SelectOne().Name;
         }
         else 
         {
-            g.Type = cardtype.standard;
-            g.CompanyName = CompanyListHandler.singleton.ListOfCompany[CompanyPos].Name;
-            g.CardValue = val;
+            card.Type = cardtype.standard;
+            card.CompanyName = CompanyListHandler.singleton.ListOfCompany[CompanyPos].Name;
+            card.CardValue = val;
         }
 
-        return g;
+        return card;
     }
 }

@@ -46,10 +46,10 @@ public class FreeStockCashHandler : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        int CMinutes = counterValue % 60;
+        int Seconds = counterValue % 60;
         int Minutes = counterValue / 60;
 
-        counterText.text = string.Format("{0:0}:{1:00}", Minutes, CMinutes);
+        counterText.text = string.Format("{0:0}:{1:00}", Minutes, Seconds);
     }
 
     IEnumerator StartCounter()
