@@ -107,8 +107,6 @@ public class GiftClaiming : MonoBehaviour {
 
     public long LastDate()
     {
-        long lastDateSaved = (long)syvanex.DataSaving.Saver.LoadData("LastClaimDay", "ClaimDay");
-
-        return lastDateSaved;
+        return (long)syvanex.DataSaving.Saver.LoadData("LastClaimDay", "ClaimDay");
     }
 }

@@ -71,8 +71,7 @@ public class LoadingScreen : MonoBehaviour
             // The bar eases toward the progress value. The text shows raw progress, so it tops out
             // near 90%.
             LoadingBar.value = Mathf.Lerp(LoadingBar.value, loading.progress, Time.deltaTime);
-            float loadProgress = loading.progress;
-            PercentText.text = ((loadProgress) * 100.0f).ToString() + "%";
+            PercentText.text = (loading.progress * 100.0f).ToString() + "%";
             yield return null;
         }
 

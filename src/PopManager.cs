@@ -39,12 +39,11 @@ public class PopManager : NetworkBehaviour {
             yield return null;
         }
 
-        yield return new WaitForFixedUpdate();;
+        yield return new WaitForFixedUpdate();
     }
 
     public GameObject AddChild(GameObject Parent, GameObject Child) {
-        GameObject GO = Instantiate(Child, Parent.transform) ;
-        return GO;
+        return Instantiate(Child, Parent.transform);
     }
 
 }

@@ -41,7 +41,7 @@ namespace syvanex.DataSaving
         /// </summary>
         public static Data LoadData(string UniqueKey, string Password)
         {
-            Data return_ = (string)null;
+            Data Result;
             if (File.Exists(Application.persistentDataPath + "/DataFiles/" + UniqueKey + ".data"))
             {
                 BinaryFormatter bf = new BinaryFormatter();
@@ -50,11 +50,10 @@ namespace syvanex.DataSaving
                 if (((string)TempData).Contains(Encoder.EncodeToMD5(Password)))
                 {
                     string DataString = ((string)TempData).Remove(0, Encoder.EncodeToMD5(Password).Length);
-                    return_ =Encoder.Decrypt(DataString);
+                    Result = Encoder.Decrypt(DataString);
                 }
                 else
                 {
-                    return_ = (string)null;
                     fs.Close();
                     throw new Exception("Wrong Password");
                 }
@@ -62,10 +61,10 @@ namespace syvanex.DataSaving
             }
             else
             {
-                return_ = 0;
+                Result = 0;
             }
 
-            return return_;
+            return Result;
         }
     }
     /// <summary>
