@@ -113,8 +113,7 @@ public class DataSaver
 
     public static long GetSavedXp()
     {
-        syvanex.DataSaving.Data Data = syvanex.DataSaving.Saver.LoadData("PlayerXp", "<XP_SAVE_KEY>");
-        return (long)Data;
+        return (long)syvanex.DataSaving.Saver.LoadData("PlayerXp", "<XP_SAVE_KEY>");
     }
 
     public static void SaveXp()

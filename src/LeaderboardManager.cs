@@ -81,8 +81,7 @@ public class LeaderboardManager : MonoBehaviour
                 IUserProfile user = FindUserById(Users, score.userID);
                 if (user != null)
                 {
-                    LeaderboardUser user2 = new LeaderboardUser(user.userName, score.value);
-                    users.Add(user2);
+                    users.Add(new LeaderboardUser(user.userName, score.value));
                 }
             }
             MessageBox.singleton.ShowMessage(users.Count.ToString() + " Found");
@@ -113,8 +112,7 @@ public class LeaderboardManager : MonoBehaviour
                 IUserProfile user = FindUserById(Users, score.userID);
                 if (user != null)
                 {
-                    LeaderboardUser user2 = new LeaderboardUser(user.userName, score.value);
-                    users.Add(user2);
+                    users.Add(new LeaderboardUser(user.userName, score.value));
                 }
             }
             MessageBox.singleton.ShowMessage(users.Count.ToString() + " Found");
