@@ -30,9 +30,9 @@ public class Player : NetworkBehaviour {
 		
 		Shares = GetComponent<PlayerShares> ();
 		if (isLocalPlayer) {
-			NetworkAvatarIndex = StockExchange.Settings.AvatarIndex;
-			CmdUpdateGamingName (StockExchange.UserData.GamingName, AvatarIndex);
-			StockExchange.GameManager.LocalPlayer = this;
+			NetworkAvatarIndex = Settings.AvatarIndex;
+			CmdUpdateGamingName (UserData.GamingName, AvatarIndex);
+			GameManager.LocalPlayer = this;
 			NetworkMoney = GameManager.singleton.StartingMoney;
 			CmdSetMoney (Money, XpManager.GetXp());
 			XpManager.OnXpChanged = delegate {
