@@ -84,14 +84,12 @@ public class DataSaver
 
     public static byte[] ConvertObjectToBytes(object Obj)
     {
-        byte[] buffer;
-
         MemoryStream stream = new MemoryStream();
         BinaryFormatter binaryFormatter = new BinaryFormatter();
 
         binaryFormatter.Serialize(stream, Obj);
 
-        buffer = stream.ToArray();
+        byte[] buffer = stream.ToArray();
 
         stream.Flush();
         stream.Close();
