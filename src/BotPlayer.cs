@@ -190,22 +190,22 @@ public class BotPlayer : NetworkBehaviour
     /// <param name="company"></param>
     public void GetCompanyWithMaxValue(Seat.CardSList Cards, ref long Value, ref Company company)
     {
-        List<PlayerCompanyDetails> PlayersComapnies = new List<PlayerCompanyDetails>();
+        List<PlayerCompanyDetails> PlayersCompanies = new List<PlayerCompanyDetails>();
         foreach (var item in companies)
         {
-            PlayersComapnies.Add(new PlayerCompanyDetails(item.CompanyName, GetTotalCardValue(item, Cards)));
+            PlayersCompanies.Add(new PlayerCompanyDetails(item.CompanyName, GetTotalCardValue(item, Cards)));
         }
-        // PlayersComapnies[0] throws when the bot tracks no companies.
-        long MaxValue = PlayersComapnies[0].ShareValue;
-        for (int i = 0; i < PlayersComapnies.Count; i++)
+        // PlayersCompanies[0] throws when the bot tracks no companies.
+        long MaxValue = PlayersCompanies[0].ShareValue;
+        for (int i = 0; i < PlayersCompanies.Count; i++)
         {
-            if (PlayersComapnies[i].ShareValue > MaxValue)
+            if (PlayersCompanies[i].ShareValue > MaxValue)
             {
-                MaxValue = PlayersComapnies[i].ShareValue;
+                MaxValue = PlayersCompanies[i].ShareValue;
             }
         }
         Value = MaxValue;
-        foreach (var item in PlayersComapnies)
+        foreach (var item in PlayersCompanies)
         {
             // On a tie, the last matching company in list order wins because each match overwrites
             // the earlier one.
@@ -244,21 +244,21 @@ public class BotPlayer : NetworkBehaviour
     /// <param name="company"></param>
     public void GetCompanyWithMinValue(Seat.CardSList Cards, ref long Value, ref Company company)
     {
-        List<PlayerCompanyDetails> PlayersComapnies = new List<PlayerCompanyDetails>();
+        List<PlayerCompanyDetails> PlayersCompanies = new List<PlayerCompanyDetails>();
         foreach (var item in companies)
         {
-            PlayersComapnies.Add(new PlayerCompanyDetails(item.CompanyName, GetTotalCardValue(item, Cards)));
+            PlayersCompanies.Add(new PlayerCompanyDetails(item.CompanyName, GetTotalCardValue(item, Cards)));
         }
-        long MinValue = PlayersComapnies[0].ShareValue;
-        for (int i = 0; i < PlayersComapnies.Count; i++)
+        long MinValue = PlayersCompanies[0].ShareValue;
+        for (int i = 0; i < PlayersCompanies.Count; i++)
         {
-            if (PlayersComapnies[i].ShareValue < MinValue)
+            if (PlayersCompanies[i].ShareValue < MinValue)
             {
-                MinValue = PlayersComapnies[i].ShareValue;
+                MinValue = PlayersCompanies[i].ShareValue;
             }
         }
         Value = MinValue;
-        foreach (var item in PlayersComapnies)
+        foreach (var item in PlayersCompanies)
         {
             if (item.ShareValue == MinValue)
             {
@@ -269,16 +269,16 @@ public class BotPlayer : NetworkBehaviour
         }
     }
     /// <summary>
-    /// Check if Bot has shares of a company and returns the total nuimber of shares in ref.
+    /// Check if Bot has shares of a company and returns the total number of shares in ref.
     /// </summary>
     /// <param name="company"></param>
     /// <param name="MaxSellValue"></param>
     /// <returns></returns>
     public bool CheckForShareValues(Company company, ref long MaxSellValue)
     {
-        // FindComapanyIndex returns 0 when no name matches, so an unknown company reads the first
+        // FindCompanyIndex returns 0 when no name matches, so an unknown company reads the first
         // entry's holdings.
-        MaxSellValue = companies[(int)FindComapanyIndex(company)].ShareValue;
+        MaxSellValue = companies[(int)FindCompanyIndex(company)].ShareValue;
         if (MaxSellValue > 0)
         {
             return true;
@@ -292,7 +292,7 @@ public class BotPlayer : NetworkBehaviour
     /// <returns></returns>
     public bool CheckForShareValues(Company company)
     {
-        long MaxSellValue = companies[(int)FindComapanyIndex(company)].ShareValue;
+        long MaxSellValue = companies[(int)FindCompanyIndex(company)].ShareValue;
         if (MaxSellValue > 0)
         {
             return true;
@@ -461,7 +461,7 @@ public class BotPlayer : NetworkBehaviour
         BuyShares(SharesPossibilities[SharesIndex], CompanyListHandler.singleton.ListOfCompany[CompanyIndex]);
     }
     /// <summary>
-    /// Check if Bot has nice cards fot a specific company.
+    /// Check if Bot has nice cards for a specific company.
     /// </summary>
     /// <param name="CompanyName"></param>
     /// <returns></returns>
@@ -506,11 +506,11 @@ public class BotPlayer : NetworkBehaviour
         }
     }
     /// <summary>
-    /// Find The Index of the comapny in the sync list.
+    /// Find The Index of the company in the sync list.
     /// </summary>
     /// <param name="company"></param>
     /// <returns></returns>
-    private long FindComapanyIndex(Company company)
+    private long FindCompanyIndex(Company company)
     {
         int Index = 0;
         for (int i = 0; i < companies.Count; i++)

@@ -592,7 +592,7 @@ public class GameUIManager : NetworkBehaviour
             CloseSelectionBox();
             return;
         }
-        GameManager.LocalPlayer.UsePSecialCard(CardName, companyName);
+        GameManager.LocalPlayer.UseSpecialCard(CardName, companyName);
 
 
         if (CardName == "Debenture")

@@ -273,7 +273,7 @@ public class Player : NetworkBehaviour {
 
 
 	#region Special
-	public void UsePSecialCard(string CardName,string CompanyName = ""){
+	public void UseSpecialCard(string CardName,string CompanyName = ""){
 		if (GameManager.singleton.CurrentPlayingSeat == SeatID) {
 			if (CardName == "Right Issue") {
 				CmdApplyRightIssue (CompanyName);
