@@ -24,7 +24,7 @@ public class GiftClaiming : MonoBehaviour {
         claimButton.onClick.RemoveAllListeners();
         claimButton.onClick.AddListener(() => ClaimGift());
 
-        // Days are counted from the start of the calendar, so the same day number in another month is a new day.
+        // Days are counted from the start of the calendar.
         Current = DateTime.Now;
         currentDay = Current.Date.Ticks / TimeSpan.TicksPerDay;
         LastDay = LastDate();
